@@ -795,8 +795,9 @@ namespace CustomControls
                 // Focus is cleared first. The TextChanged raised by putting the placeholder back
                 // then reports the empty item text, not the placeholder string.
                 item.Focus = false;
-                // When an item has no placeholder text, item.Text is not updated on leave. For
-                // those boxes the stored text only changes through SetItemText.
+                // Update the original text to match the new text in the text box.
+                item.Text = ((TextBox) sender).Text;
+                // Boxes with placeholder text show it again when they are left empty.
                 if (!item.TextBoxEmptyText.Equals( "" ))
                 {
                     if (((TextBox) sender).Text.Equals( "" ))
@@ -807,11 +808,6 @@ namespace CustomControls
                         item.Text = "";
                         ((TextBox) sender).Text = item.TextBoxEmptyText;
                         ((TextBox)sender).ForeColor = Color.Gray;
-                    }
-                    else
-                    {
-                        // Update the original text to match the new text in the text box.
-                        item.Text = ((TextBox) sender).Text;
                     }
                 }
             }
@@ -1061,8 +1057,8 @@ namespace CustomControls
             {
                 if (foundGroup.LabelControl != null)
                 {
-                    // Sets the label to the group's Name, not its Text.
-                    foundGroup.LabelControl.Text = foundGroup.Name;
+                    // Sets the label back to the group's caption.
+                    foundGroup.LabelControl.Text = foundGroup.Text;
                 }
             }
         }
