@@ -46,6 +46,12 @@ namespace Tests
             Assert.Equal( DialogResult.Cancel, ShowDialog( cancelled, delegate { ((Button) cancelled.Controls["ButtonCancel"]).PerformClick(); } ) );
             EditSipHeader escaped = new EditSipHeader();
             Assert.Equal( DialogResult.Cancel, ShowDialog( escaped, delegate { PressKey( escaped, Keys.Escape ); } ) );
+            EditSipHeader enteredOnCancel = new EditSipHeader();
+            Assert.Equal( DialogResult.Cancel, ShowDialog( enteredOnCancel, delegate
+            {
+                enteredOnCancel.Controls["ButtonCancel"].Focus();
+                PressKey( enteredOnCancel, Keys.Enter );
+            } ) );
             EditSipHeader entered = new EditSipHeader();
             Assert.Equal( DialogResult.OK, ShowDialog( entered, delegate
             {

@@ -58,7 +58,7 @@ namespace CustomControls
         /// Enables frames for control to show dimmensions
         /// </summary>
         [Category("Appearance"), Description("Enables frames for control to show dimmensions")]
-        [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public bool EditMode
         {
             get
@@ -1025,11 +1025,13 @@ namespace CustomControls
                         // its current text.
                         if (index == -1)
                         {
+                            g.Dispose();
                             return;
                         }
                         scratchText = scratchText.Substring( 0, index );
                         stringSize = g.MeasureString( scratchText + appendedText, foundGroup.LabelControl.Font );
                     }
+                    g.Dispose();
 
                     foundGroup.LabelControl.Text = scratchText + appendedText;
                 }
@@ -1397,11 +1399,16 @@ namespace CustomControls
         /// <param name="disposing">true if managed resources should be disposed</param>
         protected override void Dispose( bool disposing )
         {
-            // The tooltip and the child controls are not part of components. Child controls are
-            // disposed by base.Dispose.
+            // The tooltip and the pen are not part of components and are disposed here. Child
+            // controls are disposed by base.Dispose.
             if (disposing && components != null)
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                m_ButtonToolTip.Dispose();
+                m_LinePen.Dispose();
             }
             base.Dispose( disposing );
         }

@@ -88,6 +88,12 @@ namespace XTest
 					this.OnCancel(this, EventArgs.Empty);
 					return true;
 				case Keys.Enter:
+					// Enter on the focused Cancel button cancels; elsewhere it invokes OK.
+					if (this.ActiveControl == this.ButtonCancel)
+					{
+						this.OnCancel(this, EventArgs.Empty);
+						return true;
+					}
 					// Invoke PushButton click.
 					this.OnOK(this, EventArgs.Empty);
 					return true;
