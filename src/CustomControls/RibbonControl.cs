@@ -65,7 +65,7 @@ namespace CustomControls
             {
                 // Edit mode is simply a button border size of 1. It only affects buttons created
                 // in OnLoad after it has been set.
-                return m_ButtonBorderSize > 0 ? true : false;
+                return m_ButtonBorderSize > 0;
             }
             set
             {
@@ -207,7 +207,7 @@ namespace CustomControls
                         controlXPos += m_SpaceBetweenControls + item.Width;
                     }
                     // Image
-                    else     if (item.Type == RibbonItem.ControlType.Image)
+                    else if (item.Type == RibbonItem.ControlType.Image)
                     {
                         if (item.Image != null)
                         {
@@ -302,9 +302,9 @@ namespace CustomControls
                                         formItem.Control.Text = formItem.TextBoxEmptyText;
                                         formItem.Control.ForeColor = Color.Gray;
                                     }
-                                    ((TextBox)formItem.Control).TextChanged += new EventHandler( OnTextBoxChanged );
-                                    ((TextBox)formItem.Control).Enter += new EventHandler( OnTextBoxEnter );
-                                    ((TextBox)formItem.Control).Leave += new EventHandler( OnTextBoxLeave );
+                                    formItem.Control.TextChanged += new EventHandler( OnTextBoxChanged );
+                                    formItem.Control.Enter += new EventHandler( OnTextBoxEnter );
+                                    formItem.Control.Leave += new EventHandler( OnTextBoxLeave );
                                 }
 
                                 formItem.Control.TabIndex = 0;
@@ -346,8 +346,7 @@ namespace CustomControls
         private void OnResize( object sender, EventArgs e )
         {
             int controlXPos = 0;
-            Size size = Size;
-            int width = size.Width;
+            int width = Size.Width;
 
             SuspendLayout();
 
@@ -1280,7 +1279,7 @@ namespace CustomControls
                             item.ButtonText = ButtonText;
                             if (item.Control != null)
                             {
-                                ((Button) item.Control).Text = ButtonText;
+                                item.Control.Text = ButtonText;
                             }
                         }
 
