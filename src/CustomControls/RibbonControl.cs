@@ -544,34 +544,34 @@ namespace CustomControls
                     if (item.Type == RibbonItem.ControlType.ButtonDropDownList)
                     {
                         // Find and call menu item handler for the menu
-                        foreach (ButtonMenuItem subMenu in item.MenuItems)
+                        foreach (ButtonMenuItem buttonMenuItem in item.MenuItems)
                         {
-                            if (menuItem.Tag != null && menuItem.Tag.Equals( subMenu ))
+                            if (menuItem.Tag != null && menuItem.Tag.Equals( buttonMenuItem ))
                             {
                                 // If right mouse button clicked, try and show the submenu
                                 if (m_MouseButtonState == MouseButtons.Right)
                                 {
                                     // If item has a submenu, add it to the submenu
-                                    if (subMenu.HasSubMenu)
+                                    if (buttonMenuItem.HasSubMenu)
                                     {
                                         // Build a submenu
                                         ContextMenuStrip contextSubMenu = new ContextMenuStrip();
                                         // Each submenu entry's tag keeps both the parent menu item
                                         // and its action, so OnButtonMenuSubItemClicked can find
                                         // the owning button and report the action.
-                                        foreach (RibbonSubMenuItem subSubMenu in subMenu.SubMenu)
+                                        foreach (RibbonSubMenuItem subMenuItem in buttonMenuItem.SubMenu)
                                         {
                                             try
                                             {
                                                 // Make images transparent using first pixel as the key
-                                                Bitmap bmp = (Bitmap) subSubMenu.Icon;
+                                                Bitmap bmp = (Bitmap) subMenuItem.Icon;
                                                 Color transKey = bmp.GetPixel( 0, 0 );
                                                 bmp.MakeTransparent( transKey );
                                             }
                                             catch { }
                                             // Map submenu items to ToolStripMenuItems
-                                            ToolStripItem newSubMenuItem = new ToolStripMenuItem( subSubMenu.Text, subSubMenu.Icon );
-                                            newSubMenuItem.Tag = new SubMenuTag( subMenu, subSubMenu.Action );
+                                            ToolStripItem newSubMenuItem = new ToolStripMenuItem( subMenuItem.Text, subMenuItem.Icon );
+                                            newSubMenuItem.Tag = new SubMenuTag( buttonMenuItem, subMenuItem.Action );
                                             contextSubMenu.Items.Add( newSubMenuItem );
                                         }
 
@@ -620,7 +620,7 @@ namespace CustomControls
                                     // A plain selection always reports MenuAction.Select. The menu
                                     // item's own Tag is passed to the host, not the ToolStrip
                                     // item.
-                                    item.OnButtonMenuItem( sender, new RibbonControlButtonMenuEventArgs( subMenu.Tag, MenuAction.Select ) );
+                                    item.OnButtonMenuItem( sender, new RibbonControlButtonMenuEventArgs( buttonMenuItem.Tag, MenuAction.Select ) );
                                     return;
                                 }
                             }
@@ -683,11 +683,11 @@ namespace CustomControls
                         if (item.Type == RibbonItem.ControlType.ButtonDropDownList)
                         {
                             // Find and call menu item handler for the menu
-                            foreach (ButtonMenuItem subMenu in item.MenuItems)
+                            foreach (ButtonMenuItem buttonMenuItem in item.MenuItems)
                             {
                                 // Entries are matched by ButtonMenuItem identity, so the first
                                 // button whose menu holds this exact item receives the event.
-                                if (subMenuTag.MenuItem.Equals( subMenu ))
+                                if (subMenuTag.MenuItem.Equals( buttonMenuItem ))
                                 {
                                     // Close the menus
                                     m_ContextMenuStaysOpen = false;
@@ -701,7 +701,7 @@ namespace CustomControls
                                     m_MouseButtonState = MouseButtons.None;
 
                                     // Call event handler
-                                    item.OnButtonMenuItem( sender, new RibbonControlButtonMenuEventArgs( subMenu.Tag, subMenuTag.Action ) );
+                                    item.OnButtonMenuItem( sender, new RibbonControlButtonMenuEventArgs( buttonMenuItem.Tag, subMenuTag.Action ) );
                                     return;
                                 }
                             }
@@ -1308,9 +1308,9 @@ namespace CustomControls
         /// <summary>
         /// Finds form items by its control
         /// </summary>
-        /// <param name="Tag">Control object containing tag</param>
+        /// <param name="FormControl">Control created for the form item</param>
         /// <returns>Found form item - null if not found</returns>
-        private RibbonFormItem GetFormItemByControl( Control Tag )
+        private RibbonFormItem GetFormItemByControl( Control FormControl )
         {
             // Find form items
             foreach (RibbonGroup group in m_Groups)
@@ -1324,7 +1324,7 @@ namespace CustomControls
                         {
                             // Matched by reference to the created control, so this only works
                             // after OnLoad has run.
-                            if (Tag == formItem.Control)
+                            if (FormControl == formItem.Control)
                             {
                                 return formItem;
                             }
